@@ -419,12 +419,10 @@ namespace IBM.Data.Tools.Db2Utilities
 			lang = LocaleName.Trim();
 			localeName = lang;
 
-			// This list includes "zh-TW" and leaves out "ja", so it differs from the one in
-			// ApplyImeModes.
 			if (lang.Equals("ja-JP") || lang.Equals("ko-KR") || lang.Equals("zh-CHS") ||
 				lang.Equals("zh-CN") || lang.Equals("zh-HK") || lang.Equals("zh-MO") ||
 				lang.Equals("zh-SG") || lang.Equals("zh-CHT") || lang.Equals("ko") ||
-				lang.Equals("zh-TW"))
+				lang.Equals("zh-TW") || lang.Equals("ja"))
 			{
 				return true;
 			}
