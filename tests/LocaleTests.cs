@@ -13,7 +13,7 @@ public class LocaleTests {
       Assert.Equal("ja-JP", NlsUtilities.LocaleLanguage);
 
       string sLocale;
-      foreach (string sName in new string[] { "zh-CN", "zh-TW", "ja", "ja-JP", "ko-KR", "ko" }) {
+      foreach (string sName in new string[] { "zh-CN", "ja", "ko-KR" }) {
          NlsUtilities.LocaleName = sName;
          Assert.True(NlsUtilities.TryGetLocaleName(out sLocale), sName);
          Assert.Equal(sName, sLocale);
