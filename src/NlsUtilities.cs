@@ -45,9 +45,9 @@ namespace IBM.Data.Tools.Db2Utilities
 		public static string GetDb2Path()
 		{
 			string sDB2Path = Db2PathNative.GetInstallPath();
-			if (sDB2Path == null)
+			if (String.IsNullOrEmpty(sDB2Path))
 			{
-				// Used only when the native lookup returns null.
+				// Used when the native lookup finds no path.
 				sDB2Path = Environment.GetEnvironmentVariable("DB2PATH");
 			}
 			return sDB2Path;
