@@ -28,13 +28,15 @@ namespace IBM.Data.Tools.Db2Utilities
         /// <returns>path to the db2 package</returns>
         public static String GetInstallPath()
         {
+            String DB2PATH;
             // The buffer holds 1024 characters, and its capacity is passed along as the limit the
             // native call may write.
             StringBuilder os = new StringBuilder(1024);
             // The status code is not checked, so whatever text the buffer holds is returned either
             // way.
             vsnGetDB2Path(os, os.Capacity);
-            return os.ToString();
+            DB2PATH = os.ToString();
+            return DB2PATH;
         } //end GetInstallPath
     }
 }
