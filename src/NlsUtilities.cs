@@ -17,7 +17,7 @@ namespace IBM.Data.Tools.Db2Utilities
 		/// Appended straight after a key name in the report, so the leading " :: " is what
 		/// separates the name from the message.
 		/// </summary>
-		private static string has_dup = " :: Has Duplicate(s)!";
+		private static string no_dup = " :: Has Duplicate(s)!";
 		private static string not_exist = " :: Does NOT Exist! ";
 		/// <summary>
 		/// Null means the locale has not been resolved yet; ApplyImeModes, GetEncodingName and
@@ -135,7 +135,7 @@ namespace IBM.Data.Tools.Db2Utilities
 						}
 						else if (!errors.Contains(key.Name))
 						{
-							errors.Add(key.Name, has_dup);
+							errors.Add(key.Name, no_dup);
 						}
 					}
 				}
