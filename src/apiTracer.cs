@@ -147,7 +147,7 @@ public struct TraceSession
    /// <summary>
    /// Shared across all sessions and threads, keyed by function name. Entries are never removed.
    /// </summary>
-   static Dictionary<string, int> mapFuncNameToTraceFileHandle = new Dictionary<string, int>();
+   static Dictionary<string, int> mapJavaIndexInTo_TargetFileHandle = new Dictionary<string, int>();
 
    public TraceSession(string sFuncName, Tracer.TraceComponent eTraceLevel, int iclassInstance,
          string sClassName)
@@ -175,10 +175,10 @@ public struct TraceSession
       }
 
       // look up the cached handle for this function, remember a new one
-      lock (mapFuncNameToTraceFileHandle) {
+      lock (mapJavaIndexInTo_TargetFileHandle) {
          // A miss leaves the handle at 0, so entry starts a new trace for that function. A hit
          // passes the cached handle into the entry call.
-         bool bNotFound = !mapFuncNameToTraceFileHandle.TryGetValue(sFunctNm, out m_iTempTraceFileHandle);
+         bool bNotFound = !mapJavaIndexInTo_TargetFileHandle.TryGetValue(sFunctNm, out m_iTempTraceFileHandle);
 
          // The entry call runs inside the lock, so two threads entering the same function name
          // cannot both miss and then both store a handle.
@@ -189,7 +189,7 @@ public struct TraceSession
          // Only the first handle for a name is cached. A different handle returned on later
          // entries is used by this session but not remembered.
          if (bNotFound) {
-            mapFuncNameToTraceFileHandle[sFunctNm] = m_iTempTraceFileHandle;
+            mapJavaIndexInTo_TargetFileHandle[sFunctNm] = m_iTempTraceFileHandle;
          }
       }
    }
